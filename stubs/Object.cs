@@ -78,6 +78,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() =>
             transform.SelfAndDescendants().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
