@@ -31,6 +31,7 @@ namespace UnityEngine
 
         public static void Start(int level)
         {
+            foreach (var o in objects) o.destroyed = true;
             objects.Clear(); coroutines.Clear(); destroys.Clear(); overlapping.Clear(); Touches.Clear();
             MousePressed = mouseWasPressed = mouseDown = false;
             frameTouches = new Touch[0];

@@ -105,7 +105,7 @@ namespace UnityEngine
                 double sx = Mathf.Clamp(-m12, -1f, 1f);
                 double ex = Math.Asin(sx), ey, ez;
                 if (Math.Abs(sx) < 0.9999f) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
-                else { ey = Math.Atan2(-m20, m00); ez = 0; }
+                else { ex = Math.Sign(sx) * Math.PI / 2; ey = Math.Atan2(-m20, m00); ez = 0; }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
             set { this = Euler(value); }
