@@ -361,8 +361,7 @@ public static class Scenes
         {
             var gun = Add<BulletHell>(enemy);
             gun.Bullet = bullet;
-            gun.GlobalDelay = 0.5f;
-            gun.Delays = List(1f, 1.5f);
+            gun.Delays = List(0.2f, 0.5f);
             gun.Speeds = List(12f, 14f);
             gun.IsRepeating = true;
         }

@@ -109,7 +109,8 @@ namespace UnityEngine
         static Collider MouseCollider()
         {
             var cam = Camera.main;
-            return cam != null && Physics.Raycast(cam.ScreenPointToRay(MousePosition), out var hit, float.PositiveInfinity) ? hit.collider : null;
+            bool onScreen = MousePosition.x >= 0 && MousePosition.y >= 0 && MousePosition.x <= Screen.width && MousePosition.y <= Screen.height;
+            return onScreen && cam != null && Physics.Raycast(cam.ScreenPointToRay(MousePosition), out var hit, float.PositiveInfinity) ? hit.collider : null;
         }
 
         // Scripts of active scene objects, in the order the objects were made.

@@ -66,11 +66,11 @@ public class EnemyTests : GameTest
     {
         Ready();
         Spawn(Drone, 12, 20);
-        Run("wait 1.45");
+        Run("wait 0.15");
         Assert.Empty(GameObject.FindGameObjectsWithTag("EnemyBullet"));
-        Run("wait 0.6");
+        Run("wait 0.4");
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("EnemyBullet").Length);
-        Run("wait 1.5");
+        Run("wait 0.55");
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("EnemyBullet").Length);
 
         GameObject turret = Spawn(prefabs["Turret"], -12, 10);
