@@ -37,7 +37,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1f, volume = 1f, time;
+        public float pitch = 1f, volume = 1f;
+        float time;
         public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { time = 0; isPlaying = clip != null; }

@@ -29,7 +29,6 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object other ? this == other : o is null && !Alive;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
@@ -49,7 +48,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => activeSelf_;
         public bool activeInHierarchy => activeSelf_ && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);

@@ -12,7 +12,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public Transform root => parentTransform is null ? this : parentTransform.root;
+        internal Transform root => parentTransform is null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
