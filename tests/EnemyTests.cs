@@ -97,3 +97,26 @@ public class EnemyTests : GameTest
         Assert.Equal(9, turret.GetComponent<EnemyHealth>().Health);
     }
 }
+
+public class PatternTests : GameTest
+{
+    [Fact]
+    public void EnemiesMoveByTheirPatterns()
+    {
+        Ready();
+        GameObject raven = Spawn(prefabs["Raven"], -10, 20);
+        Transform wing = raven.GetComponentsInChildren<DirectionalMovementList>()[0].transform;
+        GameObject weaver = Spawn(prefabs["Weaver"], 10, 20);
+        GameObject observer = Spawn(prefabs["Observer"], ShipAt.x + 4, 20);
+        Run("wait 1");
+        Assert.Equal(20f, raven.transform.position.z, 3);
+        Assert.NotEqual(-8.5f, wing.position.x);
+        Assert.Equal(5f, weaver.transform.position.x, 0);
+        Assert.False(observer.GetComponent<Observer>().TailRotation.enabled);
+        Run("wait 2.5");
+        Assert.InRange(weaver.transform.position.x, 7f, 8f);
+        Assert.True(observer.GetComponent<Observer>().TailRotation.enabled);
+        Run("wait 0.5");
+        Assert.True(raven.transform.position.z < 5);
+    }
+}
