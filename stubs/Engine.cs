@@ -31,8 +31,8 @@ namespace UnityEngine
 
         public static void Start(int level)
         {
-            foreach (var o in objects) o.destroyed = true;
-            objects.Clear(); coroutines.Clear(); destroys.Clear(); overlapping.Clear(); Touches.Clear();
+            Clear();
+            Touches.Clear();
             MousePressed = mouseWasPressed = mouseDown = false;
             frameTouches = new Touch[0];
             pendingLevel = -1;
@@ -49,7 +49,13 @@ namespace UnityEngine
         {
             foreach (var s in objects.Where(o => o.InScene).SelectMany(o => o.Scripts).ToList()) Call(s, "OnApplicationQuit");
             foreach (var o in objects.Where(o => o.InScene && o.transform.parent is null).ToList()) DestroyNow(o);
-            objects.Clear(); coroutines.Clear(); destroys.Clear();
+            Clear();
+        }
+
+        static void Clear()
+        {
+            foreach (var o in objects) o.destroyed = true;
+            objects.Clear(); coroutines.Clear(); destroys.Clear(); overlapping.Clear();
         }
 
         public static void Frame(float seconds)
