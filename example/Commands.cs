@@ -15,17 +15,20 @@ public static class Commands
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return;
-        Vector2? point = words.Length > 1 && words[0] != "wait" && words[0] != "drag" ? Point(words) : null;
+        bool pointed = words[0] == "click" || words[0] == "tap" || words[0] == "doubletap";
+        Vector2? point = pointed && words.Length > 1 ? Point(words) : null;
+        float[] numbers = words.Skip(1).All(w => float.TryParse(w, NumberStyles.Float, Invariant, out _))
+            ? words.Skip(1).Select(w => float.Parse(w, Invariant)).ToArray() : null;
         switch (words[0])
         {
-            case "wait" when words.Length == 2:
-                Wait(Number(words[1]));
+            case "wait" when numbers?.Length == 1:
+                Wait(numbers[0]);
                 return;
             case "state" when words.Length == 1:
                 output.Write(State());
                 return;
-            case "drag" when words.Length == 4:
-                Drag(Number(words[1]), Number(words[2]), Number(words[3]));
+            case "drag" when numbers?.Length == 3:
+                Drag(numbers[0], numbers[1], numbers[2]);
                 return;
             case "click" when point != null:
                 Engine.MousePosition = point.Value;
@@ -42,15 +45,13 @@ public static class Commands
                 Tap(point.Value, 2);
                 return;
         }
-        if (point == null && words.Length > 1 && (words[0] == "click" || words[0] == "tap" || words[0] == "doubletap"))
+        if (pointed && words.Length > 1)
             Console.Error.WriteLine("no object: " + string.Join(" ", words.Skip(1)));
         else
             Console.Error.WriteLine("unknown command: " + line);
     }
 
-    static float Number(string word) => float.Parse(word, Invariant);
-
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Engine.Frame(FrameTime);
     }
