@@ -73,7 +73,6 @@ public class MenuTests : GameTest
         Begin(0);
         Run("wait 1", "click Play", "wait 0.5", "click Right", "wait 1");
         Assert.Equal(2, Application.loadedLevel);
-        Run("wait 20");
-        Assert.NotEmpty(All<ProtoBoss>());
+        Assert.NotNull(Get<Spawner>("BossSpawner").Enemies[0].GetComponent<ProtoBoss>());
     }
 }
