@@ -171,10 +171,11 @@ namespace UnityEngine
 
         internal static GameObject GameObjectOf(Object o) => o as GameObject ?? ((Component)o).gameObject;
 
-        internal static void DestroyLater(Object target, float t, bool endOfFrame)
+        // A destroy with no delay is done at the end of this frame.
+        internal static void DestroyLater(Object target, float t)
         {
             if (target is null) return;
-            destroys.Add((target, scaledTime + t, endOfFrame || t <= 0));
+            destroys.Add((target, scaledTime + t, t <= 0));
         }
 
         static void DestroyNow(Object target)

@@ -18,8 +18,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Engine.Clone((GameObject)original, position, rotation);
-        public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0f, true);
-        public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t, false);
+        public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0f);
+        public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
         public static void DontDestroyOnLoad(Object obj) => Engine.GameObjectOf(obj).transform.root.gameObject.keptOnLoad = true;
 
         // As in the engine, a destroyed object equals null.

@@ -7,9 +7,7 @@ public class ShipTests : GameTest
     [Fact]
     public void ShipGlidesInFollowsTheFingerBanksStaysOnScreenAndFires()
     {
-        Begin(1);
-        Find("ParentSpawner").SetActive(false);
-        Run("wait 1.2");
+        Ready();
         Transform ship = Find("Player").transform;
         Assert.InRange(ship.position.z, -24f, -22f);
         Run("drag 10 0 0.3");
