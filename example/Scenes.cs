@@ -44,9 +44,16 @@ public static class Scenes
 
     static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 
-    static GameObject Shape(GameObject o, float radius)
+    // A part that is only seen: no collider, so the bounding box never strips it off its enemy.
+    static GameObject Part(GameObject o)
     {
         o.AddComponent<Renderer>();
+        return o;
+    }
+
+    static GameObject Shape(GameObject o, float radius)
+    {
+        Part(o);
         o.AddComponent<SphereCollider>().radius = radius;
         return o;
     }
@@ -159,10 +166,11 @@ public static class Scenes
         GameObject camera = MainCamera();
         Add<CameraEffects>(camera);
         Add<MotionBlur>(camera);
-        GameObject bar = Make("EnergyBar", camera, 0, 5, 10);
-        bar.AddComponent<Renderer>();
-        Add<EnergyBar>(bar);
+        GameObject bar = Make("EnergyBarHolder", camera, 0, 5, 10);
         Add<EnergyBarShake>(bar);
+        GameObject fill = Make("EnergyBar", bar, 0, 0, 0);
+        fill.AddComponent<Renderer>();
+        Add<EnergyBar>(fill);
         GameObject counter = Make("USGsDestroyed", camera, 2.5f, 5, 10, "USGsDestroyed");
         var kills = Add<USGsDestroyed>(counter);
         kills.Ones = Digits("Ones", counter, 0.6f);
@@ -246,7 +254,7 @@ public static class Scenes
         path.Speeds = List(5f, 5f, 5f);
         path.IsGlobals = List(false, true, true);
         path.IsRepeating = true;
-        var spin = Add<RotationalMovement>(Shape(Make("Fin", weaver, 0, 0.5f, 0), 0.2f));
+        var spin = Add<RotationalMovement>(Part(Make("Fin", weaver, 0, 0.5f, 0)));
         spin.Axis = RotationalMovement.RotationAxis.Y;
         spin.Speed = 180;
         spin.Duration = 60;
@@ -264,7 +272,7 @@ public static class Scenes
         eye.TurningSpeed = 1.5f;
         eye.Speed = 4;
         eye.Duration = 3;
-        GameObject tail = Shape(Make("Tail", observer, 0, 0, -1.5f), 0.3f);
+        GameObject tail = Part(Make("Tail", observer, 0, 0, -1.5f));
         Add<ObserverTail>(tail);
         eye.TailRotation = Swing(tail, Axis.Y, 60);
 
@@ -293,11 +301,11 @@ public static class Scenes
         enter.isGlobal = true;
         enter.Speed = 4;
         enter.Duration = 2;
-        var joint = Add<ArmJoint>(Shape(Make("Arm", turret, 0, 0, 1), 0.2f));
+        var joint = Add<ArmJoint>(Part(Make("Arm", turret, 0, 0, 1)));
         joint.Speed = 1;
         joint.AngleLimit = 45;
         Add<Shield>(Shape(Make("Shield", turret, 2.5f, 0, 1.5f), 1));
-        Add<Rotate>(Shape(Make("Spinner", turret, 0, 0.5f, 0), 0.2f));
+        Add<Rotate>(Part(Make("Spinner", turret, 0, 0.5f, 0)));
         var shots = Add<TriggeredShots>(turret);
         shots.NumberOfHits = 3;
         foreach (int side in new[] { -1, 1 })

@@ -49,9 +49,9 @@ public class EnergyBarShake : MonoBehaviour {
 
             shakeOffset = new Vector3(NextFloat(), NextFloat(), NextFloat()) * magnitude;
 
-            // Offsets accumulate frame to frame. The position resets on the first frame after
-            // shaking ends.
-            transform.localPosition += shakeOffset; 
+            // Each frame's offset is taken from the original position. The position resets on the
+            // first frame after shaking ends.
+            transform.localPosition = originalPosition + shakeOffset;
         }
         else
         {

@@ -418,21 +418,19 @@ public class Player : MonoBehaviour
     }
 
     void UpdateSkillButtons(){
-        // Buttons light only when energy is strictly above 25, while the abilities need 25 or
-        // more. At exactly 25 a usable button looks disabled.
-        if(energyAmount > timeSlowEnergy){
+        if(energyAmount >= timeSlowEnergy){
             TimeSlowButton.GetComponent<Renderer>().material.color = enabledButtonColor;
         }else{
             TimeSlowButton.GetComponent<Renderer>().material.color = disabledButtonColor;
         }
 
-        if(energyAmount > timeSlowEnergy){
+        if(energyAmount >= timeSlowEnergy){
             FireBallButton.GetComponent<Renderer>().material.color = enabledButtonColor;
         }else{
             FireBallButton.GetComponent<Renderer>().material.color = disabledButtonColor;
         }
         
-        if(energyAmount > timeSlowEnergy){
+        if(energyAmount >= timeSlowEnergy){
             BarrelRollButton.GetComponent<Renderer>().material.color = enabledButtonColor;
         }else{
             BarrelRollButton.GetComponent<Renderer>().material.color = disabledButtonColor;

@@ -15,7 +15,9 @@ public class EnemyTests : GameTest
         Run("wait 2");
         Assert.Empty(GameObject.FindGameObjectsWithTag("Energy"));
         Assert.Equal(31f, Ship.EnergyAmount);
-        Assert.Equal(0.31f * 1.6f, Find("EnergyBar").transform.localScale.x, 3);
+        Transform bar = Find("EnergyBar").transform;
+        Assert.Equal(0.31f * 1.6f, bar.localScale.x, 3);
+        Assert.Equal(-0.8f, bar.localPosition.x - bar.localScale.x / 2, 3);
         Assert.NotNull(Find("EnergyAudioClip"));
     }
 
@@ -53,7 +55,11 @@ public class EnemyTests : GameTest
         GameObject released = Assert.Single(Named("Drone(Clone)"), d => d.transform.position.x < -7);
         Assert.Equal(mini.gameObject, released.GetComponent<EnemyRespawn>().MySpawner);
         GameObject bullet = Spawn(EnemyBullet, 12, -37);
-        Run("wait 14");
+        GameObject weaver = Spawn(prefabs["Weaver"], 12, -37);
+        weaver.GetComponent<EnemyRespawn>().MySpawner = Find("DroneSpawner");
+        Run("wait 3.5");
+        Assert.Contains(Assert.Single(Named("Weaver(Clone)(Clone)")).GetComponentsInChildren<Transform>(), t => t.name == "Fin");
+        Run("wait 10.5");
         Assert.True(bullet == null);
         Assert.False(released.activeSelf);
         Assert.Contains(released, mini.Enemies);

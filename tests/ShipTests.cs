@@ -41,23 +41,26 @@ public class ShipTests : GameTest
     }
 
     [Fact]
-    public void AbilityMenuNeeds25EnergyWaitsForTheAbilityAndLightsButtonsAbove25()
+    public void AbilityMenuNeeds25EnergyWaitsForTheAbilityAndLightsButtonsFrom25()
     {
         Ready();
         Run("doubletap Player");
-        Assert.Equal(0.25f, Get<Renderer>("TimeSlowButton").material.color.a);
+        Assert.Equal(0.75f, Get<Renderer>("TimeSlowButton").material.color.a);
         Run("tap TimeSlowButton", "doubletap Player");
         Assert.Equal(0f, Ship.EnergyAmount);
         Assert.Null(Find("Abilities"));
+        Assert.Equal(0.25f, Ship.BarrelRollButton.GetComponent<Renderer>().material.color.a);
         GameObject energy = Drone.GetComponent<ItemDrop>().Items[0];
         for (int i = 0; i < 9; i++) Spawn(energy, ShipAt.x, ShipAt.z);
-        Run("wait 0.1", "doubletap Player");
+        Run("wait 0.1");
+        // Mid-shake under time slow, the energy bar shakes about its place rather than wandering off.
+        Assert.InRange(Vector3.Distance(Find("EnergyBarHolder").transform.localPosition, new Vector3(0, 5, 10)), 0.001f, 0.18f);
+        Run("doubletap Player");
         Assert.Equal(27f, Ship.EnergyAmount);
         Assert.Null(Find("Abilities"));
         Assert.Equal(0.1f, Time.timeScale);
         Run("wait 3.5", "doubletap Player");
         Assert.NotNull(Find("Abilities"));
-        Assert.Equal(0.75f, Get<Renderer>("BarrelRollButton").material.color.a);
     }
 
     [Fact]
