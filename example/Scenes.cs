@@ -44,7 +44,8 @@ public static class Scenes
 
     static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 
-    // A part that is only seen: no collider, so the bounding box never strips it off its enemy.
+    // An object that is only seen. An enemy's part with no collider is never stripped off it by the
+    // bounding box.
     static GameObject Part(GameObject o)
     {
         o.AddComponent<Renderer>();
@@ -76,8 +77,7 @@ public static class Scenes
 
     static GameObject Overlay(GameObject camera)
     {
-        GameObject screen = Make("ScreenTransition", camera, 0, 0, 1);
-        screen.AddComponent<Renderer>();
+        GameObject screen = Part(Make("ScreenTransition", camera, 0, 0, 1));
         Add<FadeInAndOut>(screen);
         Add<ScreenTransition>(screen);
         return screen;
@@ -87,8 +87,7 @@ public static class Scenes
     {
         GameObject screen = Overlay(MainCamera());
 
-        GameObject ship = Make("Ship", null, 0, 0, -12);
-        ship.AddComponent<Renderer>();
+        GameObject ship = Part(Make("Ship", null, 0, 0, -12));
         var fly = Add<DirectionalMovement>(ship);
         fly.Movement = DirectionalMovement.Direction.Up;
         fly.Speed = 30;
@@ -102,8 +101,7 @@ public static class Scenes
         selection.Right = Box(Make("Right", guests, 12, 0, 0), 4, 1, 4);
         for (int i = 0; i < 2; i++)
         {
-            GameObject guest = Make("Guest" + i, guests, 0, 0, 0);
-            guest.AddComponent<Renderer>();
+            GameObject guest = Part(Make("Guest" + i, guests, 0, 0, 0));
             selection.Guests.Add(guest);
         }
 
@@ -119,8 +117,7 @@ public static class Scenes
 
         for (int i = 0; i < 2; i++)
         {
-            GameObject reward = Make("Reward" + i, null, i == 0 ? -8 : 8, 0, 12);
-            reward.AddComponent<Renderer>();
+            GameObject reward = Part(Make("Reward" + i, null, i == 0 ? -8 : 8, 0, 12));
             Add<EnableRewardModel>(reward).ModelNumber = i;
         }
     }
@@ -138,8 +135,7 @@ public static class Scenes
     {
         GameObject menu = Make(name, camera, x, 0, 0, tag);
         Add<GameOverMenu>(menu);
-        GameObject backdrop = Make(prefix + "Backdrop", menu, 0, 0, 10);
-        backdrop.AddComponent<Renderer>();
+        GameObject backdrop = Part(Make(prefix + "Backdrop", menu, 0, 0, 10));
         Add<FadeInAndOut>(backdrop);
         GameObject retry = Box(Make(prefix + "Retry", menu, -1.5f, -1, 9), 2, 0.5f, 1);
         GameObject quit = Box(Make(prefix + "Quit", menu, 1.5f, -1, 9), 2, 0.5f, 1);
@@ -168,8 +164,7 @@ public static class Scenes
         Add<MotionBlur>(camera);
         GameObject bar = Make("EnergyBarHolder", camera, 0, 5, 10);
         Add<EnergyBarShake>(bar);
-        GameObject fill = Make("EnergyBar", bar, 0, 0, 0);
-        fill.AddComponent<Renderer>();
+        GameObject fill = Part(Make("EnergyBar", bar, 0, 0, 0));
         Add<EnergyBar>(fill);
         GameObject counter = Make("USGsDestroyed", camera, 2.5f, 5, 10, "USGsDestroyed");
         var kills = Add<USGsDestroyed>(counter);
@@ -201,8 +196,7 @@ public static class Scenes
         var reflectedFlight = Add<DirectionalMovement>(reflected);
         reflectedFlight.Speed = 40;
         reflectedFlight.Duration = 10;
-        GameObject blur = Prefab("PlayerBlur");
-        blur.AddComponent<Renderer>();
+        GameObject blur = Part(Prefab("PlayerBlur"));
         Add<DestroyAfterSeconds>(blur).Seconds = 0.05f;
         GameObject explosion = Prefab("Explosion");
         Add<OnPlayerDeath>(explosion);
@@ -282,8 +276,7 @@ public static class Scenes
         dash.Speed = 20;
         foreach (int side in new[] { -1, 1 })
         {
-            GameObject wing = Make(side < 0 ? "LeftWing" : "RightWing", raven, side * 1.5f, 0, 0);
-            wing.AddComponent<Renderer>();
+            GameObject wing = Part(Make(side < 0 ? "LeftWing" : "RightWing", raven, side * 1.5f, 0, 0));
             var flap = Add<DirectionalMovementList>(wing);
             flap.Movements = List(Move.Left, Move.Right);
             flap.Delays = List(0f, 0.5f);
@@ -353,9 +346,7 @@ public static class Scenes
 
     static GameObject Button(string name, GameObject abilities, float x, float z)
     {
-        GameObject button = Make(name, abilities, x, 0, z, name, 8);
-        button.AddComponent<Renderer>();
-        return Box(button, 1.2f, 0.5f, 1.2f);
+        return Box(Part(Make(name, abilities, x, 0, z, name, 8)), 1.2f, 0.5f, 1.2f);
     }
 
     // An enemy prefab; with a bullet, it fires volleys of it.

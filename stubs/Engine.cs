@@ -48,7 +48,7 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (var s in objects.Where(o => o.InScene).SelectMany(o => o.Scripts).ToList()) Call(s, "OnApplicationQuit");
-            foreach (var o in objects.Where(o => o.InScene && o.transform.parent is null).ToList()) DestroyNow(o);
+            foreach (var o in Roots()) DestroyNow(o);
             Clear();
         }
 
@@ -94,7 +94,7 @@ namespace UnityEngine
                 int level = pendingLevel;
                 pendingLevel = -1;
                 Application.isLoadingLevel = true;
-                foreach (var o in objects.Where(o => o.InScene && o.transform.parent is null && !o.keptOnLoad).ToList()) DestroyNow(o);
+                foreach (var o in Roots().Where(o => !o.keptOnLoad)) DestroyNow(o);
                 Load(level);
             }
             Touches.Clear();
@@ -108,7 +108,7 @@ namespace UnityEngine
             building = true;
             try { Levels[level](); }
             finally { building = false; }
-            foreach (var o in objects.ToList()) if (o.InScene && o.transform.parent is null) Wake(o);
+            foreach (var o in Roots()) Wake(o);
             Application.isLoadingLevel = false;
         }
 

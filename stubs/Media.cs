@@ -46,7 +46,7 @@ namespace UnityEngine
         internal override void CopyTo(Component clone)
         {
             var a = (AudioSource)clone;
-            a.clip = clip; a.pitch = pitch; a.volume = volume; a.loop = loop; a.enabled = enabled;
+            a.clip = clip; a.pitch = pitch; a.volume = volume; a.loop = loop;
         }
 
         internal void Advance(float seconds)
