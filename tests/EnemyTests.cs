@@ -84,8 +84,7 @@ public class EnemyTests : GameTest
         for (int i = 0; i < 3; i++)
         {
             Assert.Empty(Named("HomingMissile(Clone)"));
-            Spawn(Ship.Bullet, turret.transform.position.x, turret.transform.position.z);
-            Frame();
+            Shoot(turret);
         }
         GameObject[] missiles = Named("HomingMissile(Clone)");
         Assert.Equal(2, missiles.Length);

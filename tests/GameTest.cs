@@ -46,4 +46,10 @@ public abstract class GameTest
         (GameObject)Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.Euler(0, yRotation, 0));
 
     protected static void Frame() => Engine.Frame(Commands.FrameTime);
+
+    protected static void Shoot(GameObject target)
+    {
+        Spawn(Ship.Bullet, target.transform.position.x, target.transform.position.z);
+        Frame();
+    }
 }

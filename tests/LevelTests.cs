@@ -8,12 +8,6 @@ public class LevelTests : GameTest
 {
     static int Shown(string digit) => int.Parse(Find(digit).GetComponentsInChildren<Transform>().Skip(1).Single().name);
 
-    static void Shoot(GameObject target)
-    {
-        Spawn(Ship.Bullet, target.transform.position.x, target.transform.position.z);
-        Frame();
-    }
-
     [Fact]
     public void KillsAreCountedAndTheLastOneWinsTheLevel()
     {
