@@ -188,8 +188,8 @@ public class CameraEffects : MonoBehaviour {
 			
 			frenzyShakeOffset = new Vector3(NextFloat(), NextFloat(), NextFloat()) * frenzyMagnitude;
 			
-			// since the game might be shaking, the current angle will always be shaking. This is problematic as we need an origin.
-			transform.eulerAngles = Vector3.zero;
+			// since the game might be shaking, the current angle will always be shaking, so the shake starts from the original angle.
+			transform.eulerAngles = originalAngle;
 			
 			transform.eulerAngles += frenzyShakeOffset;
 

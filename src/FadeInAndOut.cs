@@ -11,8 +11,8 @@ public class FadeInAndOut : MonoBehaviour
     Coroutine fadeOutCoroutine;
 
 	/// <summary>
-	/// Alpha snaps to opaque first. The opposite fade is stopped so two coroutines never write
-	/// alpha together.
+	/// Alpha snaps to opaque first. Any running fade, in either direction, is stopped so two
+	/// coroutines never write alpha together.
 	/// </summary>
 	public void FadeOutRoutine()
 	{
@@ -21,6 +21,7 @@ public class FadeInAndOut : MonoBehaviour
         GetComponent<Renderer>().material.color = alphaTemp;
 
         if (fadeInCoroutine != null) StopCoroutine(fadeInCoroutine);
+        if (fadeOutCoroutine != null) StopCoroutine(fadeOutCoroutine);
         fadeOutCoroutine = StartCoroutine(FadeOut());
 	}
 
@@ -31,6 +32,7 @@ public class FadeInAndOut : MonoBehaviour
         GetComponent<Renderer>().material.color = alphaTemp;
 
         if (fadeOutCoroutine != null) StopCoroutine(fadeOutCoroutine);
+        if (fadeInCoroutine != null) StopCoroutine(fadeInCoroutine);
         fadeInCoroutine = StartCoroutine(FadeIn());
 	}
     

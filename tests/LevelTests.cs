@@ -196,6 +196,7 @@ public class LevelTests : GameTest
         effects.FrenzyShake(0.5f, 10f);
         Run("wait 1");
         Assert.NotEqual(0f, Vector3.Distance(camera.forward, -Vector3.up));
+        Assert.True(Vector3.Distance(camera.forward, -Vector3.up) < 0.05f);
         effects.DeactivateFrenzy();
         Frame();
         Assert.Equal(0f, Vector3.Distance(camera.forward, -Vector3.up), 4);
