@@ -339,9 +339,9 @@ public class Player : MonoBehaviour
 
         // Banking mixes steering tilt with the barrel roll angle, so a roll spins on top of the
         // current lean.
-        rotationVector.z = movementVector.x * -45f + barrelRollRotation;
+        rotationVector.z = movementVector.x * -maxXRotation + barrelRollRotation;
         rotationVector.x = movementVector.z * maxZRotation;
-        rotationVector.x = Mathf.Clamp(rotationVector.x, -20f, maxZRotation);
+        rotationVector.x = Mathf.Clamp(rotationVector.x, -maxZRotation, maxZRotation);
 
         if(isTimeSlow){
             // Unscaled time during time slow keeps the player at full speed while everything else
@@ -424,13 +424,13 @@ public class Player : MonoBehaviour
             TimeSlowButton.GetComponent<Renderer>().material.color = disabledButtonColor;
         }
 
-        if(energyAmount >= timeSlowEnergy){
+        if(energyAmount >= forwardDashEnergy){
             FireBallButton.GetComponent<Renderer>().material.color = enabledButtonColor;
         }else{
             FireBallButton.GetComponent<Renderer>().material.color = disabledButtonColor;
         }
         
-        if(energyAmount >= timeSlowEnergy){
+        if(energyAmount >= barrelRollEnergy){
             BarrelRollButton.GetComponent<Renderer>().material.color = enabledButtonColor;
         }else{
             BarrelRollButton.GetComponent<Renderer>().material.color = disabledButtonColor;
@@ -549,7 +549,7 @@ public class Player : MonoBehaviour
             yield return null;
         }
         // Negative momentum cancels the forward surge, so the dash ends near where it began.
-        forwardDash = -3.5f;
+        forwardDash = -forwardDashMomentum;
         forwardDashTimer = 0f;
         Flame.transform.localScale = Vector3.one;
         while (forwardDashTimer < forwardDashDuration){
@@ -616,12 +616,12 @@ public class Player : MonoBehaviour
     /// time gives a per-frame delta. A zero touch deltaTime yields NaN or infinity, so the scale
     /// falls back to 1.
     /// </summary>
-    public static Vector2 FixTouchDelta(Touch aT){
-        float scale = Time.unscaledDeltaTime / aT.deltaTime;
+    public static Vector2 FixTouchDelta(Touch touch){
+        float scale = Time.unscaledDeltaTime / touch.deltaTime;
         if(float.IsNaN(scale) || float.IsInfinity(scale)) {
             scale = 1;
         }
-        return aT.deltaPosition * scale;
+        return touch.deltaPosition * scale;
 	}
     #endregion
 }
