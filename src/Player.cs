@@ -225,7 +225,7 @@ public class Player : MonoBehaviour
         Abilities.transform.eulerAngles = Vector3.zero;
         UpdateSkillButtons();
         Time.timeScale = 0.01f;
-        cameraEffects.ActivateZoomIn(maxXRotation);
+        cameraEffects.ActivateZoomIn(45f);
         // Buttons are moved inward when the ship is within 10% of either screen edge, so they stay
         // on screen.
         Vector3 playerPosition = Camera.main.WorldToViewportPoint(position);
@@ -584,8 +584,7 @@ public class Player : MonoBehaviour
     IEnumerator TimeSlowRoutine(){
         isTimeSlow = true;
 
-        // Passes the dash duration, 0.3, as the blur argument.
-        cameraEffects.Blur(forwardDashDuration, true);
+        cameraEffects.Blur(0.3f, true);
         Time.timeScale = 0.1f;
         // Physics step shrinks tenfold alongside timeScale 0.1, so physics stays as smooth in real
         // time.
