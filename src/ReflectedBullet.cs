@@ -14,23 +14,23 @@ public class ReflectedBullet : MonoBehaviour {
     /// nearestObject stays null and the search repeats every frame.
     /// </summary>
     void FindNearestEnemy(){
-        GameObject[] gameObjects;
-        gameObjects = GameObject.FindGameObjectsWithTag("Enemy");
-        GameObject[] gameObjects2;
-        gameObjects2 = GameObject.FindGameObjectsWithTag("BossHealth");
+        GameObject[] enemies;
+        enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] bossHealths;
+        bossHealths = GameObject.FindGameObjectsWithTag("BossHealth");
         var dist = Mathf.Infinity;
-        for(var i = 0; i < gameObjects.Length; i++){
-            var diff = (gameObjects[i].transform.position - transform.position).sqrMagnitude;
+        for(var i = 0; i < enemies.Length; i++){
+            var diff = (enemies[i].transform.position - transform.position).sqrMagnitude;
             if(diff < dist){ 
                 dist = diff;
-                nearestObject = gameObjects[i];
+                nearestObject = enemies[i];
             }
         }
-        for(var i = 0; i < gameObjects2.Length; i++){
-            var diff = (gameObjects2[i].transform.position - transform.position).sqrMagnitude;
+        for(var i = 0; i < bossHealths.Length; i++){
+            var diff = (bossHealths[i].transform.position - transform.position).sqrMagnitude;
             if(diff < dist){ 
                 dist = diff;
-                nearestObject = gameObjects2[i];
+                nearestObject = bossHealths[i];
             }
         }
     }
