@@ -16,7 +16,7 @@ public class EnemyRespawn : MonoBehaviour {
 		}
 	}
 
-	private GameObject ParentSpawner;
+	private GameObject parentSpawner;
 
 	private float yRotation;
 	private Transform parent;
@@ -27,7 +27,7 @@ public class EnemyRespawn : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		ParentSpawner = GameObject.FindGameObjectWithTag ("ParentSpawner");
+		parentSpawner = GameObject.FindGameObjectWithTag ("ParentSpawner");
 		
 		//Gets the current Y Rotation we are facing before we remove this asset
 		yRotation = transform.eulerAngles.y;
@@ -45,15 +45,15 @@ public class EnemyRespawn : MonoBehaviour {
 	
 	// Respawn logic
 	void RespawnLater() {
-		if (mySpawner != null && ParentSpawner != null && !isRespawned) {
+		if (mySpawner != null && parentSpawner != null && !isRespawned) {
 			Spawner spawnerScript = MySpawner.GetComponent<Spawner> ();
 			// The root object, its respawn time and its facing are appended together, so all three
 			// share one index.
 			spawnerScript.Enemies.Add (parent.gameObject);
 			
 			// Has to wait however long needed until the enemy is allowed to be respawned. So instead of calles spawnTimeVariable, our RespawnLater calls this instead - we assume we are keeping track of everyones time, despite their individual spawnTimeVariable
-			float respawnTime = ParentSpawner.GetComponent<ParentSpawner>().GetRespawnTime();
-			float spawnTime = ParentSpawner.GetComponent<ParentSpawner>().CurrentSpawnTime;
+			float respawnTime = parentSpawner.GetComponent<ParentSpawner>().GetRespawnTime();
+			float spawnTime = parentSpawner.GetComponent<ParentSpawner>().CurrentSpawnTime;
 			
 			spawnerScript.SpawnTimes.Add (respawnTime);
 			spawnerScript.YRotation.Add (yRotation);

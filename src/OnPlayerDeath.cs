@@ -4,7 +4,7 @@ using System.Collections;
 public class OnPlayerDeath : MonoBehaviour {
 
 	private GameObject gameOverMenu;
-	private GameObject USGsDestroyed;
+	private GameObject usgsDestroyed;
 	private GameObject backgroundSong;
 
 	public AudioClip DeathSong;
@@ -12,7 +12,7 @@ public class OnPlayerDeath : MonoBehaviour {
 	private void Start () {
 		// Find menu object
 		gameOverMenu = GameObject.FindGameObjectWithTag("GameOverMenu");
-		USGsDestroyed = GameObject.FindGameObjectWithTag("USGsDestroyed");
+		usgsDestroyed = GameObject.FindGameObjectWithTag("USGsDestroyed");
 		backgroundSong = GameObject.FindGameObjectWithTag("BackgroundSong");
 		backgroundSong.GetComponent<AudioSource>().clip = DeathSong;
 		backgroundSong.GetComponent<AudioSource>().Play();
@@ -40,8 +40,8 @@ public class OnPlayerDeath : MonoBehaviour {
 
 	private void ActivateGameOverMenu() {
 		// Display the game over menu
-		if(gameOverMenu != null && !USGsDestroyed.GetComponent<USGsDestroyed>().IsCompleted) {
-			USGsDestroyed.SendMessage("EnableDigits");
+		if(gameOverMenu != null && !usgsDestroyed.GetComponent<USGsDestroyed>().IsCompleted) {
+			usgsDestroyed.SendMessage("EnableDigits");
 			gameOverMenu.SendMessage("FadeIn");
 			gameOverMenu.transform.localPosition = Vector3.zero;
 		}
