@@ -57,11 +57,11 @@ public class BulletHell : MonoBehaviour {
 				
 				if(delayTimers[i] >= Delays[i]) {
 					AudioManager.Instance.PlayAudioClip (ShotAudioClip, 1.0f, 0.1f);
-					GameObject temp = Instantiate(Bullet, transform.position, transform.rotation) as GameObject;
-					Bullet bulletType = temp.GetComponent<Bullet>();
-					// Gets the bullet's speed
-					if(bulletType != null && i < Speeds.Count) {
-						bulletType.Speed = Speeds[i];
+					GameObject instance = Instantiate(Bullet, transform.position, transform.rotation) as GameObject;
+					Bullet script = instance.GetComponent<Bullet>();
+					// Sets the bullet's speed
+					if(script != null && i < Speeds.Count) {
+						script.Speed = Speeds[i];
 					}
 				}
 			}
