@@ -82,9 +82,9 @@ public class CameraEffects : MonoBehaviour {
 		{
 			// The range widens as the screen narrows; aspect 0.5625 gives (0.1875 / 0.75) * 4.8 =
 			// 1.2, so x stays within -1.2 to 1.2.
-			float newMinFollowX = ((0.75f - GetComponent<Camera>().aspect) / 0.75f) * 4.8f;
-			minimumFollowX = -newMinFollowX;
-			maximumFollowX = newMinFollowX;
+			float followLimitX = ((0.75f - GetComponent<Camera>().aspect) / 0.75f) * 4.8f;
+			minimumFollowX = -followLimitX;
+			maximumFollowX = followLimitX;
 		}
 	}
 

@@ -589,13 +589,13 @@ public class Player : MonoBehaviour
         // Physics step shrinks tenfold alongside timeScale 0.1, so physics stays as smooth in real
         // time.
         Time.fixedDeltaTime = 0.002f; 
-        int playerBlur = 0;
+        int frameCount = 0;
         // Runs 3.3 s of real time, leaving one player ghost every 8 frames.
         while (timeSlowTimer < timeSlowDuration){
-            if(playerBlur % 8 == 0){
+            if(frameCount % 8 == 0){
                 Instantiate(this.PlayerBlur, transform.position, transform.rotation);
             }
-            playerBlur++;
+            frameCount++;
             timeSlowTimer += Time.unscaledDeltaTime;
             yield return null;
         }
